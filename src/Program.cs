@@ -1,0 +1,93 @@
+using System;
+using System.Text;
+using System.IO;
+
+namespace incBuild
+{
+    /// <summary>
+    /// Build step: bumps the value of one "#define" in a header by one and rewrites the file; any
+    /// failure is swallowed, leaving the file untouched unless writing had begun.
+    /// </summary>
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            try
+            {
+                if (args.Length>0)
+                {
+                    string arg = args[0];
+                    // Only args[0] is checked, so a missing second argument throws here and is
+                    // silently ignored.
+                    string findString=args[1];
+                    int ilineIndex = 0;
+                    int findLineIndex = 0;
+                    string findLine="";
+                    StreamReader sr=new StreamReader(arg, System.Text.Encoding.Default);
+                    string line;
+                    while ((line = sr.ReadLine())!=null)
+                    {
+                        if (line.Trim().IndexOf("#define " + findString) == 0)
+                        {
+                            // Stored one-based so zero means "not found"; the last matching line
+                            // wins.
+                            findLineIndex = ilineIndex + 1;
+                            findLine = line;
+                        }
+                        ilineIndex++;
+                    }
+                    sr.Close();
+                    // With no match, findLine is empty and this throws, so the file is never
+                    // written.
+                    string tstStr = findLine.Substring(findLine.IndexOf(findString)+findString.Length,findLine.Length-findLine.IndexOf(findString) -findString.Length);
+                    // ToInt16 limits the value to 32767; "41" becomes 42, while a trailing comment
+                    // or a larger number throws.
+                    int num = Convert.ToInt16(tstStr.Trim());
+                    num++;
+                    string s = "#define " + findString + " " + num.ToString();
+                    string inStr=s;
+                    string fileName = arg;
+                    bool isUp = true;
+                    string srcStr = "";
+                    string[] lines = new string[] { "\r\n" };
+                    if (File.Exists(fileName))
+                    {
+                        StreamReader srprogram = new StreamReader(arg, System.Text.Encoding.Default);
+                        srcStr = srprogram.ReadToEnd();
+                        srprogram.Close();
+                    }
+                    // Lines are split only on CRLF, so LF-only files become one element and the
+                    // define would replace the whole file.
+                    string[] srcStrArr = srcStr.Split(lines, StringSplitOptions.None);
+                    if (srcStrArr.Length >= findLineIndex)
+                    {
+                        if (isUp)
+                            srcStrArr[findLineIndex - 1] = inStr;
+                        else
+                            srcStrArr[findLineIndex - 1] = inStr + "\r\n" + srcStrArr[findLineIndex - 1];
+                        srcStr = "";
+                        for (int i = 0; i < srcStrArr.Length - 1; i++)
+                        {
+                            srcStr = srcStr + srcStrArr[i] + "\r\n";
+                        }
+                        srcStr = srcStr + srcStrArr[srcStrArr.Length - 1];
+                    }
+                    else
+                    {
+                        for (int i = 0; i < findLineIndex - srcStrArr.Length; i++)
+                        {
+                            srcStr += "\r\n";
+                        }
+                        srcStr += inStr;
+                    }
+                    // This writer uses UTF-8, not the Default encoding used for reading.
+                    StreamWriter sw = new StreamWriter(fileName);
+                    sw.Write(srcStr);
+                    sw.Close();
+                }
+            }
+            catch (Exception)
+            { }
+        }
+    }
+}
