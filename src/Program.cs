@@ -40,24 +40,23 @@ namespace incBuild
                     // With no match, findLine is empty and this throws, so the file is never
                     // written.
                     string tstStr = findLine.Substring(findLine.IndexOf(findString)+findString.Length,findLine.Length-findLine.IndexOf(findString) -findString.Length);
-                    // ToInt16 limits the value to 32767; "41" becomes 42, while a trailing comment
-                    // or a larger number throws.
-                    int num = Convert.ToInt16(tstStr.Trim());
+                    // "41" becomes 42, while a trailing comment after the number throws.
+                    int num = Convert.ToInt32(tstStr.Trim());
                     num++;
                     string s = "#define " + findString + " " + num.ToString();
                     string inStr=s;
                     string fileName = arg;
                     bool isUp = true;
                     string srcStr = "";
-                    string[] lines = new string[] { "\r\n" };
+                    string[] lines = new string[] { "\r\n", "\n", "\r" };
                     if (File.Exists(fileName))
                     {
                         StreamReader srprogram = new StreamReader(arg, System.Text.Encoding.Default);
                         srcStr = srprogram.ReadToEnd();
                         srprogram.Close();
                     }
-                    // Lines are split only on CRLF, so LF-only files become one element and the
-                    // define would replace the whole file.
+                    // Lines are split as ReadLine counts them and joined with the file's own ending.
+                    string lineEnd = srcStr.Contains("\r\n") ? "\r\n" : srcStr.Contains("\r") ? "\r" : "\n";
                     string[] srcStrArr = srcStr.Split(lines, StringSplitOptions.None);
                     if (srcStrArr.Length >= findLineIndex)
                     {
@@ -68,7 +67,7 @@ namespace incBuild
                         srcStr = "";
                         for (int i = 0; i < srcStrArr.Length - 1; i++)
                         {
-                            srcStr = srcStr + srcStrArr[i] + "\r\n";
+                            srcStr = srcStr + srcStrArr[i] + lineEnd;
                         }
                         srcStr = srcStr + srcStrArr[srcStrArr.Length - 1];
                     }
