@@ -40,7 +40,8 @@ namespace incBuild
                     // With no match, findLine is empty and this throws, so the file is never
                     // written.
                     string tstStr = findLine.Substring(findLine.IndexOf(findString)+findString.Length,findLine.Length-findLine.IndexOf(findString) -findString.Length);
-                    // "41" becomes 42, while a trailing comment after the number throws.
+                    // ToInt32 reads values up to 2147483647; "41" becomes 42, while a trailing comment
+                    // or a larger number throws.
                     int num = Convert.ToInt32(tstStr.Trim());
                     num++;
                     string s = "#define " + findString + " " + num.ToString();
@@ -48,11 +49,13 @@ namespace incBuild
                     string fileName = arg;
                     bool isUp = true;
                     string srcStr = "";
+                    Encoding fileEncoding = Encoding.Latin1;
                     string[] lines = new string[] { "\r\n", "\n", "\r" };
                     if (File.Exists(fileName))
                     {
-                        StreamReader srprogram = new StreamReader(arg, System.Text.Encoding.Default);
+                        StreamReader srprogram = new StreamReader(arg, fileEncoding);
                         srcStr = srprogram.ReadToEnd();
+                        fileEncoding = srprogram.CurrentEncoding;
                         srprogram.Close();
                     }
                     // Lines are split as ReadLine counts them and joined with the file's own ending.
@@ -79,8 +82,8 @@ namespace incBuild
                         }
                         srcStr += inStr;
                     }
-                    // This writer uses UTF-8, not the Default encoding used for reading.
-                    StreamWriter sw = new StreamWriter(fileName);
+                    // Written back as read (Latin-1 keeps every byte, or the encoding a BOM names).
+                    StreamWriter sw = new StreamWriter(fileName, false, fileEncoding);
                     sw.Write(srcStr);
                     sw.Close();
                 }

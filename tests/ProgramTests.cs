@@ -1,5 +1,6 @@
 using System.IO;
 using System.Reflection;
+using System.Text;
 using Xunit;
 
 namespace incBuild.Tests
@@ -10,12 +11,12 @@ namespace incBuild.Tests
         static string Run(string header, params string[] names)
         {
             string path = Path.GetTempFileName();
-            File.WriteAllText(path, header);
+            File.WriteAllText(path, header, Encoding.Latin1);
             string[] args = new string[names.Length + 1];
             args[0] = path;
             names.CopyTo(args, 1);
             Assembly.Load("incBuild").EntryPoint.Invoke(null, new object[] { args });
-            string result = File.ReadAllText(path);
+            string result = File.ReadAllText(path, Encoding.Latin1);
             File.Delete(path);
             return result;
         }
@@ -32,6 +33,12 @@ namespace incBuild.Tests
         {
             Assert.Equal("#pragma once\n#define BUILD 42\n// end\n",
                 Run("#pragma once\n#define BUILD 41\n// end\n", "BUILD"));
+        }
+
+        [Fact]
+        public void KeepsTheBytesOfANonUtf8Header()
+        {
+            Assert.Equal("// caf\u00e9\n#define BUILD 42\n", Run("// caf\u00e9\n#define BUILD 41\n", "BUILD"));
         }
 
         [Theory]
