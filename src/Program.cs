@@ -39,10 +39,10 @@ namespace incBuild
                     sr.Close();
                     // With no match, findLine is empty and this throws, so the file is never
                     // written.
-                    string tstStr = findLine.Substring(findLine.IndexOf(findString)+findString.Length,findLine.Length-findLine.IndexOf(findString) -findString.Length);
+                    string numStr = findLine.Substring(findLine.IndexOf(findString)+findString.Length,findLine.Length-findLine.IndexOf(findString) -findString.Length);
                     // ToInt32 reads values up to 2147483647; "41" becomes 42, while a trailing comment
                     // or a larger number throws.
-                    int num = Convert.ToInt32(tstStr.Trim());
+                    int num = Convert.ToInt32(numStr.Trim());
                     num++;
                     string s = "#define " + findString + " " + num.ToString();
                     string inStr=s;
