@@ -50,7 +50,7 @@ namespace incBuild
                     bool isUp = true;
                     string srcStr = "";
                     Encoding fileEncoding = Encoding.Latin1;
-                    string[] lines = new string[] { "\r\n", "\n", "\r" };
+                    string[] lineEnds = new string[] { "\r\n", "\n", "\r" };
                     if (File.Exists(fileName))
                     {
                         StreamReader srprogram = new StreamReader(arg, fileEncoding);
@@ -60,7 +60,7 @@ namespace incBuild
                     }
                     // Lines are split as ReadLine counts them and joined with the file's own ending.
                     string lineEnd = srcStr.Contains("\r\n") ? "\r\n" : srcStr.Contains("\r") ? "\r" : "\n";
-                    string[] srcStrArr = srcStr.Split(lines, StringSplitOptions.None);
+                    string[] srcStrArr = srcStr.Split(lineEnds, StringSplitOptions.None);
                     if (srcStrArr.Length >= findLineIndex)
                     {
                         if (isUp)
